@@ -203,7 +203,7 @@ namespace belviVik.API
                 WindowKeyDown(this,
                               new MoWindowKeyEventArgs(appWindow.WindowID,
                                                        e.Key,
-                                                       e.PlatformKeyCode));
+                                                       KeyInterop.VirtualKeyFromKey(e.Key)));
         }
 
         private void MoRuntimeApiKeyUp(object sender,
@@ -214,7 +214,7 @@ namespace belviVik.API
                 WindowKeyUp(this,
                             new MoWindowKeyEventArgs(appWindow.WindowID,
                                                      e.Key,
-                                                     e.PlatformKeyCode));
+                                                     KeyInterop.VirtualKeyFromKey(e.Key)));
         }
 
         private void MoRuntimeApiLostFocus(object sender,

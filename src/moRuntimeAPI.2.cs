@@ -145,13 +145,13 @@ namespace belviVik.API {
         private void MoRuntimeApiKeyDown(object sender, KeyEventArgs e) {
             var w = (ImoWindow)sender;
             if (WindowKeyDown != null)
-                WindowKeyDown(this, new MoWindowKeyEventArgs(w.WindowID, e.Key, e.PlatformKeyCode));
+                WindowKeyDown(this, new MoWindowKeyEventArgs(w.WindowID, e.Key, KeyInterop.VirtualKeyFromKey(e.Key)));
         }
 
         private void MoRuntimeApiKeyUp(object sender, KeyEventArgs e) {
             var w = (ImoWindow)sender;
             if (WindowKeyUp != null)
-                WindowKeyUp(this, new MoWindowKeyEventArgs(w.WindowID, e.Key, e.PlatformKeyCode));
+                WindowKeyUp(this, new MoWindowKeyEventArgs(w.WindowID, e.Key, KeyInterop.VirtualKeyFromKey(e.Key)));
         }
 
         private void MoRuntimeApiLostFocus(object sender, EventArgs e) {

@@ -23,9 +23,36 @@ namespace belviVik.API.Animation {
 		private bool _zoomAbsoluteLock;
 		private bool _zoomRelativeLock;
 
+		private readonly Storyboard animZoom;
+		private readonly Storyboard animColorShift;
+		private readonly Storyboard animFade;
+		private readonly SplineDoubleKeyFrame kf_animZoomOut_startXScale;
+		private readonly SplineDoubleKeyFrame kf_animZoomOut_endXScale;
+		private readonly SplineDoubleKeyFrame kf_animZoomOut_startYScale;
+		private readonly SplineDoubleKeyFrame kf_animZoomOut_endYScale;
+		private readonly SplineColorKeyFrame kf_animColorShift_startColor;
+		private readonly SplineColorKeyFrame kf_animColorShift_endColor;
+		private readonly SplineDoubleKeyFrame kf_animFade_startOpacity;
+		private readonly SplineDoubleKeyFrame kf_animFade_endOpacity;
+
 		public animation()
 		{
 			InitializeComponent();
+			animZoom = (Storyboard)Resources["animZoom"];
+			animColorShift = (Storyboard)Resources["animColorShift"];
+			animFade = (Storyboard)Resources["animFade"];
+			var zoomX = (DoubleAnimationUsingKeyFrames)animZoom.Children[0];
+			var zoomY = (DoubleAnimationUsingKeyFrames)animZoom.Children[1];
+			var color = (ColorAnimationUsingKeyFrames)animColorShift.Children[0];
+			var fade = (DoubleAnimationUsingKeyFrames)animFade.Children[0];
+			kf_animZoomOut_startXScale = (SplineDoubleKeyFrame)zoomX.KeyFrames[0];
+			kf_animZoomOut_endXScale = (SplineDoubleKeyFrame)zoomX.KeyFrames[1];
+			kf_animZoomOut_startYScale = (SplineDoubleKeyFrame)zoomY.KeyFrames[0];
+			kf_animZoomOut_endYScale = (SplineDoubleKeyFrame)zoomY.KeyFrames[1];
+			kf_animColorShift_startColor = (SplineColorKeyFrame)color.KeyFrames[0];
+			kf_animColorShift_endColor = (SplineColorKeyFrame)color.KeyFrames[1];
+			kf_animFade_startOpacity = (SplineDoubleKeyFrame)fade.KeyFrames[0];
+			kf_animFade_endOpacity = (SplineDoubleKeyFrame)fade.KeyFrames[1];
 		}
 
 		public event EventHandler ColorShiftAnimationComplete;
