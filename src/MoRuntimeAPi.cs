@@ -118,12 +118,6 @@ namespace belviVik.API
                 MoRuntimeApiKeyUp;
             _windows[windowID].KeyDown +=
                 MoRuntimeApiKeyDown;
-            // Every newly registered window is moved to the origin, overriding any position given
-            // at creation.
-            _windows[windowID].WindowPosition =
-                new Point(0,
-                          0);
-
             _windows[windowID].ReceivedFocus +=
                 MoRuntimeApiReceivedFocus;
             _windows[windowID].LostFocus +=
@@ -141,6 +135,7 @@ namespace belviVik.API
             if(WindowClosed != null)
                 WindowClosed(this,
                              new MoWindowEventArgs(appWindow.WindowID));
+            _windows.Remove(appWindow.WindowID);
         }
 
         private void MoRuntimeApiWindowClosing(object sender,

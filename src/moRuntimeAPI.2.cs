@@ -79,8 +79,8 @@ namespace belviVik.API {
         }
 
         /// <summary>
-        /// Subscribes the runtime to every event of a tracked window and resets its position to the
-        /// origin; calling it twice for one window would double every forwarded event.
+        /// Subscribes the runtime to every event of a tracked window; calling it twice for one
+        /// window would double every forwarded event.
         /// </summary>
         private void InitWindow(Guid windowID) {
             if (!_windows.ContainsKey(windowID)) return;
@@ -92,9 +92,6 @@ namespace belviVik.API {
             _windows[windowID].WindowClosed += MoRuntimeApiWindowClosed;
             _windows[windowID].KeyUp += MoRuntimeApiKeyUp;
             _windows[windowID].KeyDown += MoRuntimeApiKeyDown;
-            // Every window tracked by this runtime starts at the desktop's top-left corner,
-            // whatever position it was created with.
-            _windows[windowID].WindowPosition = new Point(0, 0);
             _windows[windowID].ReceivedFocus += MoRuntimeApiReceivedFocus;
             _windows[windowID].LostFocus += MoRuntimeApiLostFocus;
         }
@@ -105,6 +102,7 @@ namespace belviVik.API {
             var w = (ImoWindow)sender;
             if (WindowClosed != null)
                 WindowClosed(this, new moWindowEventArgs(w.WindowID));
+            _windows.Remove(w.WindowID);
         }
 
         private void MoRuntimeApiWindowClosing(object sender, EventArgs e) {
@@ -390,7 +388,7 @@ namespace belviVik.API {
         public Point GetWindowPosition(Guid WindowID) {
             if (_windows.ContainsKey(WindowID))
                 return _windows[WindowID].WindowPosition;
-            // Unknown IDs report the origin, the same value every window is given when tracked.
+            // Unknown IDs report the origin, which can't be told apart from a window placed there.
             return new Point(0,0);
         }
         /// <summary>

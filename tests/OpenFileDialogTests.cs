@@ -59,7 +59,7 @@ namespace belviVik.API.Tests
         }
 
         [Fact]
-        public void ASecondDialogWhileOneWaitsFailsAndTheFirstResultIsDropped()
+        public void ASecondDialogWhileOneWaitsFailsAndTheFirstStillGetsItsResult()
         {
             var first = new MoOpenFileDialog(_api, false);
             var second = new MoOpenFileDialog(_api, false);
@@ -72,7 +72,7 @@ namespace belviVik.API.Tests
             firstCallback(_desktop, new OpenFileEventArgs(FileIOStatusCodes.UserCancelled));
 
             Assert.Equal(FileIOStatusCodes.ExceptionOccurred, Assert.Single(secondResults).StatusCode);
-            Assert.Empty(firstResults);
+            Assert.Equal(FileIOStatusCodes.UserCancelled, Assert.Single(firstResults).StatusCode);
         }
 
         [Fact]

@@ -76,8 +76,9 @@ namespace belviVik.API.Animation {
 			kf_animZoomOut_endXScale.Value = kf_animZoomOut_startXScale.Value * relativeScale;
 			kf_animZoomOut_endYScale.Value = kf_animZoomOut_startYScale.Value * relativeScale;
 
-			// The handler is added on every call and removes itself on completion, which keeps
-			// exactly one subscription per run.
+			// Removed first, so a zoom that restarts the other still has one subscription; the
+			// handler removes itself on completion.
+			animZoom.Completed -= animZoom_Completed;
 			animZoom.Completed += animZoom_Completed;
 
 			Storyboard.SetTarget(animZoom, c);
@@ -92,6 +93,7 @@ namespace belviVik.API.Animation {
 
 			kf_animZoomOut_endXScale.Value = kf_animZoomOut_endYScale.Value = absoluteScale;
 
+			animZoom.Completed -= animZoom_Completed;
 			animZoom.Completed += animZoom_Completed;
 
 			Storyboard.SetTarget(animZoom, c);
@@ -156,9 +158,10 @@ namespace belviVik.API.Animation {
 		}
 
 		private void animFade_Completed(object sender, EventArgs e) {
-			// Stopping releases the animated value, so the property returns to its base value
-			// after the event fires.
+			// Stopping releases the animated value, so the end opacity is then kept as the base
+			// value.
 			animFade.Stop();
+			((UIElement)Storyboard.GetTarget(animFade)).Opacity = kf_animFade_endOpacity.Value;
 			animFade.Completed -= animFade_Completed;
 			_fadeLock = false;
 
@@ -167,6 +170,7 @@ namespace belviVik.API.Animation {
 
 		private void animColorShift_Completed(object sender, EventArgs e) {
 			animColorShift.Stop();
+			((Panel)Storyboard.GetTarget(animColorShift)).Background = new SolidColorBrush(kf_animColorShift_endColor.Value);
 			animColorShift.Completed -= animColorShift_Completed;
 			_colorShiftLock = false;
 

@@ -50,6 +50,7 @@ namespace belviVik.API.IO
                                     _localFileSystemFilter);
             }
             catch (Exception) {
+                _api.ApiOpenFileCompleted -= APIApiOpenFileCompleted;
                 if (OpenFileCompleted != null) {
                     OpenFileCompleted(this,
                                       new OpenFileEventArgs(FileIOStatusCodes.ExceptionOccurred));
