@@ -496,7 +496,7 @@ namespace belviVik.API
                 _windows[windowID].RegisterWindowFocusParticipant(element);
         }
 
-        #region f i l e I O 
+        #region File IO
         /// <summary>
         /// Internal so only the dialog wrapper in this assembly can subscribe; meant to have one
         /// subscriber at a time.
